@@ -1,0 +1,19 @@
+using System.Configuration;
+
+namespace DaldaTia.Helpers
+{
+    public class ConnectionString
+    {
+        /// <summary>
+        /// Throws if no umbracoDbDSN connection string is configured.
+        /// </summary>
+        public static string UmbracoData
+        {
+            get
+            {
+                var data = ConfigurationManager.ConnectionStrings["umbracoDbDSN"].ConnectionString;
+                return data;
+            }
+        }
+    }
+}
