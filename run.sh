@@ -1,9 +1,11 @@
 #!/usr/bin/env bash
-# ./run.sh test  builds, starts what the tests need, runs the tests and stops what it started.
+# ./run.sh       builds and starts the site with its stand-ins in the background; Ctrl-C stops them.
+# ./run.sh test  starts the same, runs the tests and stops what it started.
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 RUN=$PWD/run
+export DALDATIA_MAILDIR=$RUN/Maildir
 mkdir -p "$RUN"
 
 pids=()
@@ -17,8 +19,17 @@ wait_port() {
 
 dotnet build src/DaldaTia.csproj
 start python3 stubs/recaptcha.py 8091 local-recaptcha-secret
-wait_port 8091
+start /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$DALDATIA_MAILDIR"
+start fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9001
+start nginx -p "$PWD" -c conf/nginx.conf -g "daemon off; pid $RUN/nginx.pid; error_log $RUN/nginx.log;"
+for port in 8091 2525 9001 8080; do wait_port $port; done
 
 if [ "${1:-}" = test ]; then
     dotnet test tests/DaldaTia.Tests
+else
+    for page in AboneFormu BilgiEdinmeFormu ContactForm UsulsuzlukBildirimiFormu Masterpages/WebForm1; do
+        echo "http://127.0.0.1:8080/$page.aspx"
+    done
+    echo "Mail lands in $DALDATIA_MAILDIR/new. Ctrl-C stops the site."
+    wait
 fi

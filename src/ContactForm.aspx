@@ -1,0 +1,12 @@
+<%-- Stand-in for the Umbraco content page that places this control through a macro. --%>
+<%@ Page Language="C#" %>
+<%@ Register TagPrefix="uc" TagName="ContactForm" Src="~/UserControls/ContactForm.ascx" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><meta charset="utf-8" /><title>ContactForm</title></head>
+<body>
+    <form id="form1" runat="server">
+        <uc:ContactForm ID="Form" runat="server" />
+    </form>
+</body>
+</html>
