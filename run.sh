@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
-# ./run.sh       builds and starts the site with its stand-ins in the background; Ctrl-C stops them.
+# ./run.sh       builds and starts the site and what it needs in the background; Ctrl-C stops them.
 # ./run.sh test  starts the same, runs the tests and stops what it started.
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 RUN=$PWD/run
-export DALDATIA_MAILDIR=$RUN/Maildir
+export DALDATIA_MAILDIR=$RUN/Maildir DALDATIA_MAILLOG=$RUN/logMails.jsonl
 mkdir -p "$RUN"
 
 pids=()
@@ -20,9 +20,10 @@ wait_port() {
 dotnet build src/DaldaTia.csproj
 start python3 stubs/recaptcha.py 8091 local-recaptcha-secret
 start /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$DALDATIA_MAILDIR"
+start python3 stubs/sqlserver.py 14330 src/App_Data/logMails.sql "$DALDATIA_MAILLOG"
 start fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9001
 start nginx -p "$PWD" -c conf/nginx.conf -g "daemon off; pid $RUN/nginx.pid; error_log $RUN/nginx.log;"
-for port in 8091 2525 9001 8080; do wait_port $port; done
+for port in 8091 2525 14330 9001 8080; do wait_port $port; done
 
 if [ "${1:-}" = test ]; then
     dotnet test tests/DaldaTia.Tests
@@ -30,6 +31,6 @@ else
     for page in AboneFormu BilgiEdinmeFormu ContactForm UsulsuzlukBildirimiFormu Masterpages/WebForm1; do
         echo "http://127.0.0.1:8080/$page.aspx"
     done
-    echo "Mail lands in $DALDATIA_MAILDIR/new. Ctrl-C stops the site."
+    echo "Mail lands in $DALDATIA_MAILDIR/new, its log rows in $DALDATIA_MAILLOG. Ctrl-C stops the site."
     wait
 fi

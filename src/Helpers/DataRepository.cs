@@ -7,11 +7,9 @@ namespace DaldaTia.Helpers
 {
     public static class DataRepository
     {
-        /// <summary>
-        /// This public overload has an empty body, so calls from the mailer write no log row.
-        /// </summary>
         public static void MailLog_Save(string reason, string toAddress, string subject, string body, bool sent, string errorMessage = "NULL")
         {
+            MailLog_Save(new LogMails { Reason = reason, ToAddress = toAddress, Subject = subject, Body = body, Sent = sent, ErrorMessage = errorMessage });
         }
 
 

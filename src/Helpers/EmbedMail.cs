@@ -44,7 +44,7 @@ namespace DaldaTia.Helpers
             Msg.Subject = Subject;
             // Rewrites each src of img, embed and bgsound tags, matching the same quote that
             // opened it. Runs in the constructor, so images are resolved once per instance.
-            string newmail = Regex.Replace(templatedata, "(?<=<(img|embed|bgsound)\\s+[^>]*?src=(?<q>['\"]))(?<url>.+?)(?=\\k<q>)", m => "cid:" + Fromdic(m.Value), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+            string newmail = Regex.Replace(templatedata, "(?<=<(img|embed|bgsound)\\s+[^>]*?src=(?<q>['\"]))(?<url>.+?)(?=\\k<q>)", m => Fromdic(m.Value), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
             _mailcontent = newmail;
         }
 
@@ -171,7 +171,7 @@ namespace DaldaTia.Helpers
             // The same path used twice shares one attachment and one content id.
             if (_imgCidDic.ContainsKey(p))
             {
-                return _imgCidDic[p];
+                return "cid:" + _imgCidDic[p];
             }
             string path = System.IO.Path.GetDirectoryName(TemplatePath);
             string imagepath = path + "\\" + p;
@@ -186,7 +186,7 @@ namespace DaldaTia.Helpers
             _imgCidDic.Add(p, cid);
             string mimetype = MimeAssistant.GetMimeType(imagepath);
             AddAttachment(imagepath, mimetype, cid);
-            return cid;
+            return "cid:" + cid;
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Web;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace DaldaTia.Tests
@@ -41,11 +42,29 @@ namespace DaldaTia.Tests
             Assert.Contains(subject, Regex.Match(mail, "^Subject: (.*)$", RegexOptions.Multiline).Value);
             string rcptTo = Regex.Match(mail, "^X-RcptTo: (.*)$", RegexOptions.Multiline).Value;
             Assert.All(recipients.Split(';'), recipient => Assert.Contains(recipient, rcptTo));
+            List<JObject> rows = LogRows(marker);
+            Assert.Equal(recipients.Split(';'), rows.Select(row => (string)row["ToAddress"]));
+            foreach (JObject row in rows)
+            {
+                Assert.Equal(1, (int)row["Sent"]);
+                Assert.Equal(subject, (string)row["Reason"]);
+                Assert.Equal(subject, (string)row["Subject"]);
+                Assert.Equal(JTokenType.Null, row["ErrorMessage"].Type);
+            }
             foreach (string value in fields.Where(f => f.Key.StartsWith("Form$")).Select(f => f.Value))
             {
-                string shown;
-                Assert.Contains(RadioText.TryGetValue(value, out shown) ? shown : HttpUtility.HtmlEncode(value), mail);
+                string shown = RadioText.ContainsKey(value) ? RadioText[value] : HttpUtility.HtmlEncode(value);
+                Assert.Contains(shown, mail);
+                Assert.All(rows, row => Assert.Contains(shown, (string)row["Body"]));
             }
+        }
+
+        /// <summary>
+        /// The mail log rows, written by the SQL Server stand-in, whose body holds the marker.
+        /// </summary>
+        internal static List<JObject> LogRows(string marker)
+        {
+            return File.ReadAllLines(Environment.GetEnvironmentVariable("DALDATIA_MAILLOG")).Select(JObject.Parse).Where(row => ((string)row["Body"]).Contains(marker)).ToList();
         }
 
         [Theory]
