@@ -48,8 +48,7 @@ namespace DaldaTia.Tests
             Assert.True(General.ReCaptchaValidate("visitor-token"));
             Assert.False(General.ReCaptchaValidate(""));
 
-
-            // A second domain whose settings carry a wrong secret.
+            // Mono's settings can't be changed at run time: a second domain reads a wrong secret.
             string configFile = Path.GetTempFileName();
             File.WriteAllText(configFile, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("local-recaptcha-secret", "wrong-secret"));
             var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = configFile };
@@ -74,22 +73,37 @@ namespace DaldaTia.Tests
         [Fact]
         public void JsonNetResultWritesApiModelAsJson()
         {
-            var output = new StringWriter();
-            var response = new HttpResponse(output);
-            var context = new ControllerContext { HttpContext = new HttpContextWrapper(new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), response)) };
+            var response = new Response();
+            var context = new ControllerContext { HttpContext = new Context { Answer = response } };
             var model = new ApiModel { Id = 7, CreatedAt = new DateTime(2024, 1, 31), Title = "Başlık", Content = "<p>x</p>", Url = "/haber" };
 
             new JsonNetResult(model).ExecuteResult(context);
 
             Assert.Equal("application/json", response.ContentType);
-            JObject json = JObject.Parse(output.ToString());
+            JObject json = JObject.Parse(response.Output.ToString());
             Assert.Equal(new[] { "ID", "createdAt", "title", "content", "url" }, json.Properties().Select(p => p.Name));
             Assert.Equal(7, (int)json["ID"]);
             Assert.Equal("Başlık", (string)json["title"]);
 
-            output.GetStringBuilder().Clear();
+            response = new Response();
+            context.HttpContext = new Context { Answer = response };
             new JsonNetResult(null).ExecuteResult(context);
-            Assert.Equal("", output.ToString());
+            Assert.Equal("", response.Output.ToString());
+        }
+
+        // System.Web's own HttpContext would switch Mono's ConfigurationManager to the web
+        // configuration, hiding this assembly's App.config from the other tests.
+        private class Context : HttpContextBase
+        {
+            public Response Answer;
+            public override HttpResponseBase Response => Answer;
+        }
+
+        private class Response : HttpResponseBase
+        {
+            private readonly TextWriter _output = new StringWriter();
+            public override string ContentType { get; set; }
+            public override TextWriter Output => _output;
         }
     }
 }

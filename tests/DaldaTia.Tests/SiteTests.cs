@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using System.Web;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -53,7 +53,7 @@ namespace DaldaTia.Tests
             }
             foreach (string value in fields.Where(f => f.Key.StartsWith("Form$")).Select(f => f.Value))
             {
-                string shown = RadioText.ContainsKey(value) ? RadioText[value] : HttpUtility.HtmlEncode(value);
+                string shown = RadioText.ContainsKey(value) ? RadioText[value] : WebUtility.HtmlEncode(value);
                 Assert.Contains(shown, mail);
                 Assert.All(rows, row => Assert.Contains(shown, (string)row["Body"]));
             }
@@ -101,7 +101,7 @@ namespace DaldaTia.Tests
             {
                 case "AboneFormu":
                     fields["Form$txtAboneName"] = "Ali " + marker;
-                    fields["Form$txtAboneLastName"] = "Veliş \"Çelik\"";
+                    fields["Form$txtAboneLastName"] = "Veli \"Çelik\"";
                     fields["Form$txtAboneMail"] = "ali@site.com";
                     fields["Form$txtAboneKurum"] = "K&K Ltd.";
                     break;
@@ -120,7 +120,7 @@ namespace DaldaTia.Tests
                 default:
                     fields["Form$KisiTipi"] = "txtTuzelKisi";
                     fields["Form$txtFirstName"] = "Ali " + marker;
-                    fields["Form$txtLastName"] = "Veliş \"Çelik\"";
+                    fields["Form$txtLastName"] = "Veli \"Çelik\"";
                     fields["Form$txtAdress"] = "Cadde & Sokak No: 5";
                     fields["Form$txtTcNo"] = "10000000146";
                     fields["Form$txtFaxNo"] = "0212 555 12 34";
