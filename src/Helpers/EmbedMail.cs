@@ -75,7 +75,7 @@ namespace DaldaTia.Helpers
 
         /// <summary>
         /// Returns true only when the SMTP send succeeds; any other failure returns false with
-        /// errorstr left empty.
+        /// the reason in errorstr.
         /// </summary>
         public bool SendMail(string frmmail, string fromname, List<string> to, string toname, string replyToMail, out string errorstr)
         {
@@ -94,8 +94,7 @@ namespace DaldaTia.Helpers
                 Msg.AlternateViews.Add(avHtml);
                 Msg.IsBodyHtml = true;
                 Msg.Subject = string.IsNullOrEmpty(Subject) ? GetTitle(resultmail) : Subject;
-                // Recipients are appended to the same message, so calling this twice on one
-                // instance adds addresses again.
+                // The message and its images are disposed at the end, so one instance sends once.
                 to.ForEach(x => Msg.To.Add(new MailAddress(x)));
                 if (!string.IsNullOrEmpty(frmmail))
                 {
@@ -114,8 +113,8 @@ namespace DaldaTia.Helpers
                         Msg.ReplyToList.Add(replyToMail);
                     // Server settings come from the mail configuration; send gives up after 15
                     // seconds.
-                    SmtpClient client = new SmtpClient() { Timeout = 15000 };
-                    client.Send(Msg);
+                    using (SmtpClient client = new SmtpClient() { Timeout = 15000 })
+                        client.Send(Msg);
                     result = true;
                     // One log call per recipient, after the send.
                     foreach (MailAddress to2 in Msg.To)
@@ -125,6 +124,7 @@ namespace DaldaTia.Helpers
                 }
                 catch (Exception ex1)
                 {
+                    errorstr = ex1.Message;
                     foreach (MailAddress to2 in Msg.To)
                     {
                         DataRepository.MailLog_Save(Msg.Subject, to2.Address, Msg.Subject, Msg.Body, false, ex1.Message + "; " + ex1.InnerException?.Message);
@@ -133,9 +133,15 @@ namespace DaldaTia.Helpers
                 return result;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errorstr = ex.Message;
                 return false;
+            }
+            finally
+            {
+                Msg.Dispose();
+                _linkedresources.ForEach(x => x.Dispose());
             }
         }
         private string DoContentReplace(string originaltxt)

@@ -14,8 +14,8 @@ namespace DaldaTia.Helpers
                 return false;
 
             long tckno;
-            // Accepts a leading sign or surrounding spaces only if the length is still 11.
-            if (!Int64.TryParse(tcKimlikNo, out tckno))
+            // Eleven digits with no leading zero; a sign or a space leaves fewer digits and fails.
+            if (!Int64.TryParse(tcKimlikNo, out tckno) || tckno < 10000000000)
                 return false;
             // Drops the two check digits; d1 to d9 are then peeled from the right.
             long num10 = tckno / 100;
