@@ -18,26 +18,26 @@ namespace DaldaTia.Helpers
             if (!Int64.TryParse(tcKimlikNo, out tckno) || tckno < 10000000000)
                 return false;
             // Drops the two check digits; d1 to d9 are then peeled from the right.
-            long num10 = tckno / 100;
-            long num4 = tckno / 100;
+            long digits = tckno / 100;
+            long firstNineDigits = tckno / 100;
 
-            long d9 = num10 % 10;
-            num10 = num10 / 10;      //9
-            long d8 = num10 % 10;
-            num10 = num10 / 10;      //8
-            long d7 = num10 % 10;
-            num10 = num10 / 10;      //7
-            long d6 = num10 % 10;
-            num10 = num10 / 10;      //6
-            long d5 = num10 % 10;
-            num10 = num10 / 10;      //5
-            long d4 = num10 % 10;
-            num10 = num10 / 10;      //4
-            long d3 = num10 % 10;
-            num10 = num10 / 10;      //3
-            long d2 = num10 % 10;
-            num10 = num10 / 10;      //2
-            long d1 = num10 % 10;
+            long d9 = digits % 10;
+            digits = digits / 10;      //9
+            long d8 = digits % 10;
+            digits = digits / 10;      //8
+            long d7 = digits % 10;
+            digits = digits / 10;      //7
+            long d6 = digits % 10;
+            digits = digits / 10;      //6
+            long d5 = digits % 10;
+            digits = digits / 10;      //5
+            long d4 = digits % 10;
+            digits = digits / 10;      //4
+            long d3 = digits % 10;
+            digits = digits / 10;      //3
+            long d2 = digits % 10;
+            digits = digits / 10;      //2
+            long d1 = digits % 10;
 
             // First check digit: three times the odd-position sum plus the even-position sum,
             // subtracted from ten, mod 10. Example digits 1..9: odd sum 25, even 20, 95 gives 5.
@@ -46,9 +46,7 @@ namespace DaldaTia.Helpers
             long c11 = (10 - ((((d2 + d4 + d6 + d8 + c10) * 3 + (d1 + d3 + d5 + d7 + d9))) % 10)) % 10;
 
             // Valid only if the last two digits equal the two computed check digits.
-            bool result = ((num4 * 100) + (c10 * 10) + c11 == tckno);
-
-            return result;
+            return (firstNineDigits * 100) + (c10 * 10) + c11 == tckno;
         }
 
         [Description("Telefon numrasını doğrular")]
@@ -64,9 +62,8 @@ namespace DaldaTia.Helpers
                       @"(\s*[-]?)" +
                       @"([0-9]{2})";
 
-            Regex regex1 = new Regex(pattern);
-            var iseats = regex1.Match(text).Success;
-            return iseats;
+            Regex regex = new Regex(pattern);
+            return regex.Match(text).Success;
 
         }
 
