@@ -11,8 +11,7 @@ namespace DaldaTia.Helpers
         {
             get
             {
-                var data = ConfigurationManager.ConnectionStrings["umbracoDbDSN"].ConnectionString;
-                return data;
+                return ConfigurationManager.ConnectionStrings["umbracoDbDSN"].ConnectionString;
             }
         }
     }

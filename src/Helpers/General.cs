@@ -24,15 +24,13 @@ namespace DaldaTia.Helpers
             string toMail = ConfigurationManager.AppSettings[fromto].Trim();
             // Example: "a@x; b@y" gives ["a@x", "b@y"]; a trailing semicolon leaves an empty
             // entry.
-            List<string> toList = toMail.Split(';').Select(x => x.Trim()).ToList();
-            return toList;
+            return toMail.Split(';').Select(x => x.Trim()).ToList();
         }
 
         public static bool ReCaptchaValidate(string captcha)
         {
             // Passes only when the validator returns exactly the string "true".
-            var result = ReCaptchaClass.Validate(captcha) == "true";
-            return result;
+            return ReCaptchaClass.Validate(captcha) == "true";
         }
     }
 }
