@@ -44,8 +44,7 @@ namespace DaldaTia.Helpers
             Msg.Subject = Subject;
             // Rewrites each src of img, embed and bgsound tags, matching the same quote that
             // opened it. Runs in the constructor, so images are resolved once per instance.
-            string newmail = Regex.Replace(templatedata, "(?<=<(img|embed|bgsound)\\s+[^>]*?src=(?<q>['\"]))(?<url>.+?)(?=\\k<q>)", m => Fromdic(m.Value), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
-            _mailcontent = newmail;
+            _mailcontent = Regex.Replace(templatedata, "(?<=<(img|embed|bgsound)\\s+[^>]*?src=(?<q>['\"]))(?<url>.+?)(?=\\k<q>)", m => ResolveImageSource(m.Value), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
         }
 
         private static string GetTitle(string txt)
@@ -117,17 +116,17 @@ namespace DaldaTia.Helpers
                         client.Send(Msg);
                     result = true;
                     // One log call per recipient, after the send.
-                    foreach (MailAddress to2 in Msg.To)
+                    foreach (MailAddress recipient in Msg.To)
                     {
-                        DataRepository.MailLog_Save(Msg.Subject, to2.Address, Msg.Subject, Msg.Body, true);
+                        DataRepository.MailLog_Save(Msg.Subject, recipient.Address, Msg.Subject, Msg.Body, true);
                     }
                 }
                 catch (Exception ex1)
                 {
                     errorstr = ex1.Message;
-                    foreach (MailAddress to2 in Msg.To)
+                    foreach (MailAddress recipient in Msg.To)
                     {
-                        DataRepository.MailLog_Save(Msg.Subject, to2.Address, Msg.Subject, Msg.Body, false, ex1.Message + "; " + ex1.InnerException?.Message);
+                        DataRepository.MailLog_Save(Msg.Subject, recipient.Address, Msg.Subject, Msg.Body, false, ex1.Message + "; " + ex1.InnerException?.Message);
                     }
                 }
                 return result;
@@ -164,7 +163,7 @@ namespace DaldaTia.Helpers
         /// Absolute web URLs are left as they are; relative paths resolve against the template
         /// folder.
         /// </summary>
-        private string Fromdic(string p)
+        private string ResolveImageSource(string p)
         {
             if (p.StartsWith("http://"))
             {
